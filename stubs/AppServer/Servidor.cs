@@ -11,6 +11,7 @@ namespace AppServer
 
 	using KNmIkebsBD.ServiceReference;
 
+	// Under Mono a FaultException reaches the client with its own text only when exception details are included.
 	[ServiceBehavior(InstanceContextMode = InstanceContextMode.PerSession, IncludeExceptionDetailInFaults = true)]
 	public class Servidor : IAppServerService
 	{
