@@ -110,17 +110,10 @@ namespace KNmIkebsBD
 			
 				return UpdateStatus;
 			}
-			catch (System.TimeoutException)
+			catch (System.TimeoutException ex)
 			{
-				InicializaServer();
-				object UpdateStatus = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-
-				if (UpdateStatus == null)
-				{
-					return DBNull.Value;
-				}
-			
-				return UpdateStatus;
+				// The server may have applied the delta before the reply was lost, so it is not sent again.
+				throw new COMException(ex.GetType().FullName + Message);
 			}
 			catch (Exception ex)
 			{
@@ -561,14 +554,10 @@ namespace KNmIkebsBD
 				pDataOUT=pDataOUt2;
 				return resultado;
 			}
-			catch (System.TimeoutException)
+			catch (System.TimeoutException ex)
 			{
-				InicializaServer();
-				object[] pDataIns = (object[]) pDataIN;
-				object[] pDataOUt2;
-			    int resultado = this.com.EjecutarSQL(pDataIns, out pDataOUt2, out pStError);
-				pDataOUT=pDataOUt2;
-				return resultado;
+				// The server may have run the statement before the reply was lost, so it is not run again.
+				throw new COMException(ex.GetType().FullName + "  " + Message);
 			}
 			catch (Exception ex)
 			{
@@ -580,12 +569,14 @@ namespace KNmIkebsBD
 
 		/// <summary>
 		/// Keeps the two values so InicializaServer can rebuild the channel with the same arguments
-		/// after a failure. Each call replaces the channel without closing the previous one.
+		/// after a failure. Each call aborts the previous channel, which may be faulted, before replacing it.
 		/// </summary>
 		public void Set_Appserver(string valueA, string valueB)
         {
             this.g_valueA = valueA;
             this.g_valueB = valueB;
+            if (this.com != null)
+                ((IClientChannel)this.com).Abort();
             // All forwarding methods use this channel; calling any of them before Set_Appserver
             // fails on a null reference, which is reported as a COMException.
             com = new ServiceWrapper<IAppServerService>(valueA,valueB).Channel;

@@ -106,17 +106,27 @@ namespace KNmIkebsBD.Tests
 			ServiceHost host = Servidor.Abrir("8715", "ana", "clave");
 			using (KNmIkebs kn = this.Conectar("8715"))
 			using (KNmIkebs otro = this.Conectar("8715"))
+			using (KNmIkebs cambios = this.Conectar("8715"))
+			using (KNmIkebs sql = this.Conectar("8715"))
 			{
 				byte[] paquete = Encoding.UTF8.GetBytes("cargos");
 				object owner = null;
 				object parametros = DBNull.Value;
 				object salida;
+				string error;
 				int n;
 				kn.AS_ApplyUpdates("cargos", paquete, -1, out n, ref owner);
 				host.Close();
 				host = Servidor.Abrir("8715", "ana", "clave");
 				Assert.Equal(paquete, kn.AS_GetRecords("cargos", -1, out n, 0, null, ref parametros, ref owner));
 				COMException e = Assert.Throws<COMException>(() => otro.Generic(DBNull.Value, out salida));
+				Assert.Contains("El tiempo de inactividad ha sido superado", e.Message);
+				// After a timeout the server may already have applied the call, so it is not sent again.
+				e = Assert.Throws<COMException>(() => cambios.AS_ApplyUpdates("puestos", paquete, -1, out n, ref owner));
+				Assert.Contains("El tiempo de inactividad ha sido superado", e.Message);
+				e = Assert.Throws<COMException>(() => kn.AS_GetRecords("puestos", -1, out n, 0, null, ref parametros, ref owner));
+				Assert.Contains("El proveedor puestos no tiene datos", e.Message);
+				e = Assert.Throws<COMException>(() => sql.EjecutarSQL(new object[] { "delete from cargos" }, out salida, out error));
 				Assert.Contains("El tiempo de inactividad ha sido superado", e.Message);
 			}
 			host.Close();
