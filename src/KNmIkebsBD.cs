@@ -131,19 +131,19 @@ namespace KNmIkebsBD
 			if (Params is DBNull) 
 				Params = "";
 		
-			object[] pol;
+			object[] _Params;
 			// An array is passed through as is; any other value, including the empty string above,
 			// is wrapped so the service sees e.g. { "" } or { 5 }.
 			if (Params is Object[] && Params is DBNull == false)
-				pol = (object[]) Params;
+				_Params = (object[]) Params;
 			else 
 			{
-				pol = new object[1];
-				pol[0] = Params;
+				_Params = new object[1];
+				_Params[0] = Params;
 			}
 			try
 			{
-				object gtRec= com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref pol, ref OwnerData);
+				object gtRec= com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref _Params, ref OwnerData);
 				// Params is reset to an empty string on success, so the caller never receives the
 				// array back even though the service takes it by reference.
 				Params = "";
@@ -156,14 +156,14 @@ namespace KNmIkebsBD
 			catch (System.ServiceModel.CommunicationException)
 			{
 				InicializaServer();
-				object gtRec= com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref pol, ref OwnerData);
+				object gtRec= com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref _Params, ref OwnerData);
 				Params = "";
 				return gtRec;
 			}
 			catch (System.TimeoutException)
 			{
 				InicializaServer();
-				object gtRec= com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref pol, ref OwnerData);
+				object gtRec= com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref _Params, ref OwnerData);
 				Params = "";
 				return gtRec;
 			}
@@ -176,19 +176,19 @@ namespace KNmIkebsBD
 		public object AS_DataRequest(string ProviderName, object Data)
 		{
 		
-            object[] pol ;
+            object[] _Data ;
             // Anything other than DBNull must already be an object array or the cast throws;
             // DBNull is replaced by { "" } so the service gets a non-null array.
             if (!(Data is DBNull)) 
-                pol = (object[])Data;
+                _Data = (object[])Data;
             else
             {
-                pol = new object[1];
-                pol[0] = "";
+                _Data = new object[1];
+                _Data[0] = "";
             }
 			try 
 			{
-				object pData = com.AS_DataRequest(ProviderName, pol);
+				object pData = com.AS_DataRequest(ProviderName, _Data);
 				return pData;
 			}
 			catch (System.ServiceModel.FaultException e)
@@ -198,7 +198,7 @@ namespace KNmIkebsBD
 			catch (System.ServiceModel.CommunicationException)
 			{
 				InicializaServer();
-				object pData = com.AS_DataRequest(ProviderName, pol);
+				object pData = com.AS_DataRequest(ProviderName, _Data);
 				return pData;
 			}
 			catch (System.TimeoutException ex)
@@ -382,9 +382,9 @@ namespace KNmIkebsBD
 			
 			try 
 			{
-				object[] qDataIN;
-				int result = this.com.Generic(_pDataIN,out qDataIN);
-				pDataOUT = qDataIN;
+				object[] _pDataOUT;
+				int result = this.com.Generic(_pDataIN,out _pDataOUT);
+				pDataOUT = _pDataOUT;
 				return result;
 			}
 			catch (System.ServiceModel.FaultException e)
@@ -458,9 +458,9 @@ namespace KNmIkebsBD
 			try 
 			{
 				object[] pDataIN = (object[]) pArrPrograma;
-				object[] pDataOutT;
-				this.com.BuscarPathProgramaArreglo(pDataIN, pStParams, pStTipUsua, pStCodUsua, out pDataOutT);
-				pDataOUT = pDataOutT;
+				object[] pDataOUTs;
+				this.com.BuscarPathProgramaArreglo(pDataIN, pStParams, pStTipUsua, pStCodUsua, out pDataOUTs);
+				pDataOUT = pDataOUTs;
 			}
 			catch (System.ServiceModel.FaultException e)
 			{
@@ -536,9 +536,9 @@ namespace KNmIkebsBD
 			try 
 			{
 				object[] pDataIns = (object[]) pDataIN;
-				object[] pDataOUt2;
-				int resultado = this.com.EjecutarSQL(pDataIns, out pDataOUt2, out pStError);
-				pDataOUT=pDataOUt2;
+				object[] pDataOUTs;
+				int resultado = this.com.EjecutarSQL(pDataIns, out pDataOUTs, out pStError);
+				pDataOUT=pDataOUTs;
 				return resultado;
 			}
 			catch (System.ServiceModel.FaultException e)
@@ -549,9 +549,9 @@ namespace KNmIkebsBD
 			{
 				InicializaServer();
 				object[] pDataIns = (object[]) pDataIN;
-				object[] pDataOUt2;
-			    int resultado = this.com.EjecutarSQL(pDataIns, out pDataOUt2, out pStError);
-				pDataOUT=pDataOUt2;
+				object[] pDataOUTs;
+			    int resultado = this.com.EjecutarSQL(pDataIns, out pDataOUTs, out pStError);
+				pDataOUT=pDataOUTs;
 				return resultado;
 			}
 			catch (System.TimeoutException ex)
